@@ -1,11 +1,14 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 public class RecordedBall : MonoBehaviour
 {
 	private void Start()
 	{
+		data = JsonUtility.FromJson<RecordedBall.Data>(File.ReadAllText(Application.persistentDataPath + "/movement.json"));
+		StartCoroutine(StartMovement());
 	}
 
 	private void Update()
@@ -18,12 +21,20 @@ public class RecordedBall : MonoBehaviour
 
 	private IEnumerator StartMovement()
 	{
-		return null;
+		yield return StartCoroutine(TransformBall());
 	}
 
+	/// <summary>
+	/// Puts the ball on one recorded position and rotation a frame.
+	/// </summary>
 	private IEnumerator TransformBall()
 	{
-		return null;
+		for (int i = 0; i < data.positions.Count; i++)
+		{
+			transform.position = data.positions[i];
+			transform.rotation = Quaternion.Euler(data.rotations[i]);
+			yield return null;
+		}
 	}
 
 	private RecordedBall.Data data;

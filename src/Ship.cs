@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 public class Ship : MonoBehaviour {
@@ -13,6 +14,15 @@ public class Ship : MonoBehaviour {
     [SerializeField] private Vector3 direction;
 
     private AudioSource src;
+
+    [SerializeField] private GameObject engineEffect;
+
+    public bool isInFly;
+
+    /// <summary>
+    /// Index of the cameraParent child that cameraObject follows: 0 behind the ball, 1 the overview.
+    /// </summary>
+    public int currentView;
 
     private void Start() {
         src = GetComponent<AudioSource>();
@@ -34,6 +44,21 @@ public class Ship : MonoBehaviour {
 
         }
 
+    }
+
+    public IEnumerator Fly() {
+        isInFly = true;
+        currentView = 1;
+        while(isInFly)
+            yield return null;
+    }
+
+    public void Lerp() {
+        currentView = 0;
+    }
+
+    public void SetEngineEffect(bool isOn) {
+        engineEffect.SetActive(isOn);
     }
 
     private void StartFlying() {

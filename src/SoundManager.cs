@@ -88,7 +88,8 @@ public class SoundManager : MonoBehaviour
     private IEnumerator PlayTheme()
     {
         // Normal sound system
-        var clip = musicStorage.themesList[Storage.Instance.GetCurrentLevelIndex()];
+        var clips = musicStorage.GetLevelSoundTrack(Storage.Instance.GetCurrentLevelIndex()).Clips;
+        var clip = clips[Random.Range(0, clips.Length)];
         soundtrackSource.clip = clip;
 
         soundtrackSource.Play();
@@ -101,7 +102,8 @@ public class SoundManager : MonoBehaviour
     private IEnumerator PlayAtmos()
     {
         // Normal sound system
-        var clip = musicStorage.atmosList[Storage.Instance.GetCurrentLevelIndex()];
+        var clips = musicStorage.GetAtmos(isLastLevel).Clips;
+        var clip = clips[Random.Range(0, clips.Length)];
         otherSource.clip = clip;
 
         otherSource.Play();
@@ -116,6 +118,7 @@ public class SoundManager : MonoBehaviour
 
     public void PlayFallSound()
     {
+        otherSource.clip = musicStorage.FallSound;
         otherSource.Play();
     }
 
@@ -131,8 +134,7 @@ public class SoundManager : MonoBehaviour
 
     public void PlayFinishMenuSound()
     {
-        // Index 5 is used directly, so atmosList needs at least six entries.
-        otherSource.clip = musicStorage.atmosList[5];
+        otherSource.clip = musicStorage.FinishMenuSound;
         otherSource.Play();
     }
 }

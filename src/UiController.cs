@@ -87,9 +87,9 @@ public partial class UiController : MonoBehaviour
     public void Restart()
     {
         ChangeButtonColor();
-        SoundManager.instance.PlaySound(0);
-        _player._rb.velocity = new Vector3(0, 0, 0);
-        _player._rb.isKinematic = true;
+        SoundManager.Instance.PlayFallSound();
+        _player.rb.velocity = new Vector3(0, 0, 0);
+        _player.rb.isKinematic = true;
         inGameUI.SetActive(false);
 
         _ship.SetEngineEffect(false);
@@ -130,12 +130,12 @@ public partial class UiController : MonoBehaviour
 
     public void TouchRise()
     {
-        _player.Rise();
+        _camera.Rise();
     }
 
     public void TouchDescent()
     {
-        _player.Descent();
+        _camera.Descent();
     }
 
     public void OnForwardButtonDown()
@@ -156,6 +156,7 @@ public partial class UiController : MonoBehaviour
 
     public void OnRotateButtonClick(int sign)
     {
+        _camera.Rotating(sign);
     }
 
     private void UpdateScore(int sentScore)
@@ -198,5 +199,6 @@ public partial class UiController : MonoBehaviour
         Time.timeScale = 1;
         pauseMenu.SetActive(false);
         inGameUI.SetActive(true);
+        GlobalEventsSystem.RaiseUnPause();
     }
 }

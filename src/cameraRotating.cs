@@ -8,6 +8,7 @@ public class cameraRotating : MonoBehaviour
 
 	private void Update()
 	{
+		transform.RotateAround(rotObject.position, Vector3.up, speed * Time.deltaTime);
 	}
 
 	/// <summary>

@@ -49,6 +49,7 @@ public class checkpointFireActivator : MonoBehaviour
             {
                 firesToDeactivate.SetActive(false);
             }
+            ActivateCheckpoint();
         }
         // Runs for any collider entering the trigger, not only the player.
         if(isFinal)

@@ -9,18 +9,29 @@ public class extraPoint_spheresRot : MonoBehaviour
 
 	private void OnEnable()
 	{
+		ePointscontroller.pointsMove += Move;
 	}
 
 	private void OnDisable()
 	{
+		ePointscontroller.pointsMove -= Move;
 	}
 
 	private void Update()
 	{
+		if (!isChasing)
+		{
+			// x, y and z are degrees a second about each axis through the central sphere.
+			transform.RotateAround(centralSphere.position, Vector3.right, x * Time.deltaTime);
+			transform.RotateAround(centralSphere.position, Vector3.up, y * Time.deltaTime);
+			transform.RotateAround(centralSphere.position, Vector3.forward, z * Time.deltaTime);
+		}
 	}
 
 	private void Move(Transform player)
 	{
+		isChasing = true;
+		StartCoroutine(moveCor(player));
 	}
 
 	/// <summary>
@@ -28,11 +39,22 @@ public class extraPoint_spheresRot : MonoBehaviour
 	/// </summary>
 	private IEnumerator moveCor(Transform player)
 	{
-		return null;
+		// The step grows each frame, so the sphere speeds up until it reaches the player.
+		while (transform.position != player.position)
+		{
+			speedToPlayer += Time.deltaTime;
+			transform.position = Vector3.MoveTowards(transform.position, player.position, speedToPlayer);
+			yield return null;
+		}
 	}
 
 	private void OnTriggerEnter(Collider other)
 	{
+		if (other.CompareTag("Player"))
+		{
+			GameController.instance.AddScore(1);
+			gameObject.SetActive(false);
+		}
 	}
 
 	/// <summary>

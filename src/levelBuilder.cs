@@ -4,10 +4,14 @@ public class levelBuilder : MonoBehaviour
 {
 	private void Awake()
 	{
+		levelPrefabs = Resources.LoadAll<GameObject>("Levels");
+		skyboxes = Resources.LoadAll<Material>("Skyboxes");
 	}
 
 	private void Start()
 	{
+		Instantiate(levelPrefabs[levelIndex]);
+		RenderSettings.skybox = skyboxes[levelIndex];
 	}
 
 	private void Update()
