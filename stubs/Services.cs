@@ -142,7 +142,7 @@ namespace UnityEngine
         public static void Register(string path, Object asset)
         {
             if (asset is GameObject prefab)
-                Host.objects.RemoveAll(g => prefab.Tree().Contains(g));
+                Host.objects.RemoveAll(prefab.Tree().Contains);
             assets.Add((path, asset));
         }
 
