@@ -122,7 +122,9 @@ public class BallRollingClip : MonoBehaviour {
 
     private void OnTriggerExit (Collider trigger) {
 
-        if(playerRigidbody.isKinematic) {
+        // Only the surface tags counted on enter are counted off, so leaving a fan zone or another
+        // untagged trigger keeps the loop.
+        if(playerRigidbody.isKinematic || (trigger.tag != "Wooden" && trigger.tag != "Stone" && trigger.tag != "Paper")) {
             return;
         } else {
             // The loop fades out only when the last overlapping surface is left. The count is

@@ -8,7 +8,8 @@ public class BridgeFlap : MonoBehaviour {
 
     private void OnTriggerEnter (Collider collider) {
 
-        if(collider.tag == "Player") {
+        // Trigger messages still reach a disabled behaviour, so BridgePart's disabling is checked here.
+        if(enabled && collider.tag == "Player") {
 
              // With no source assigned, one is added to the player and stored. Later plays reuse
              // that source.

@@ -22,6 +22,7 @@ public class SoundManager : MonoBehaviour
 
     [SerializeField] [Range(1, 4)] private int storageIndex;
     [SerializeField] private bool isLastLevel;
+    private bool isSoundtrackDisabled;
 
     private void Awake()
     {
@@ -81,7 +82,8 @@ public class SoundManager : MonoBehaviour
         mixer.SetFloat("Controlled", Time.timeScale);
         // PlayerPrefs stores 0 to 100; dividing by 100 gives the linear value. An unset key reads
         // 0 and yields -infinity dB.
-        mixer.SetFloat("Soundtrack", Mathf.Log10(PlayerPrefs.GetFloat("MusicVolume", 0) / 100) * 20);
+        if (!isSoundtrackDisabled)
+            mixer.SetFloat("Soundtrack", Mathf.Log10(PlayerPrefs.GetFloat("MusicVolume", 0) / 100) * 20);
         mixer.SetFloat("Sound", Mathf.Log10(PlayerPrefs.GetFloat("SoundVolume", 0) / 100) * 20);
     }
 
@@ -113,6 +115,7 @@ public class SoundManager : MonoBehaviour
 
     public void DisableSoundtrack()
     {
+        isSoundtrackDisabled = true;
         mixer.SetFloat("Soundtrack", Mathf.Log10(0.0001f) * 20);
     }
 

@@ -103,8 +103,7 @@ public class Storage : MonoBehaviour
 
     public void SetQualityLevel(int index)
     {
-        // Applies the engine quality level only; qualityLevel in data is not changed, so it is not
-        // persisted.
+        data.qualityLevel = index;
         QualitySettings.SetQualityLevel(index);
     }
 

@@ -75,7 +75,7 @@ public partial class UiController : MonoBehaviour
         }
 
         darkButtonColor = lookButton.color;
-        darkButtonColor.a = 192;
+        darkButtonColor.a = 192f / 255f;
         lookButton.color = darkButtonColor;
     }
 

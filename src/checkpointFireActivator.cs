@@ -39,6 +39,7 @@ public class checkpointFireActivator : MonoBehaviour
     {
         // 36 degrees per child, e.g. 3 children give 108.
         startAngle = 36 * transform.childCount;
+        bool isFirstEntry = other.gameObject.CompareTag("Player") && !isActivated;
         if(other.gameObject.CompareTag("Player"))
         {
             if(firesToActivate != null)
@@ -51,7 +52,9 @@ public class checkpointFireActivator : MonoBehaviour
             }
             ActivateCheckpoint();
         }
-        // Runs for any collider entering the trigger, not only the player.
+        // Only the player's first entry plays the sound or fades the music, not a respawn here.
+        if(!isFirstEntry)
+            return;
         if(isFinal)
         {
             StartCoroutine(musicFade());

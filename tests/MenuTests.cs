@@ -208,7 +208,7 @@ public class MenuTests : Scene
         var lit = new Color(1, 1, 1, 1);
         l.lookButton.color = lit;
         GameController.instance.TakeDamage();
-        Assert.Equal(192f, l.lookButton.color.a);
+        Assert.Equal(192f / 255f, l.lookButton.color.a);
         l.lookButton.color = lit;
         l.ui.OnLookButtonClick();
         GameController.instance.TakeDamage();

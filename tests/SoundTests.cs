@@ -24,6 +24,8 @@ public class SoundTests : Scene
         var wood = Surface("Wooden");
         ball.SendMessage("OnTriggerEnter", wood);
         Assert.Equal(("woodLoop", "woodHit"), (Playing(loop), hit.clip.name));
+        // Leaving an untagged trigger, such as a fan zone, keeps the ball on its surface.
+        ball.SendMessage("OnTriggerExit", Surface("Untagged"));
         Frames(5);
         Assert.Equal(0.05f, loop.volume, 3);
         Frames(30);
@@ -172,6 +174,7 @@ public class SoundTests : Scene
         manager.EnableSound();
         Assert.Equal(0.5f, other.volume);
         manager.DisableSoundtrack();
+        Frames(1);
         Assert.Equal(-80f, Db(mixer, "Soundtrack"), 2);
         manager.PlayFallSound();
         Assert.Equal("fallSound", Playing(other));

@@ -103,15 +103,19 @@ public class WorldTests : Scene
     }
 
     [Fact]
-    public void CheckpointSoundsForAnyColliderAndThePlayerSwapsFiresAndSpawnsThere()
+    public void CheckpointSoundsOnceForThePlayerWhoSwapsFiresAndSpawnsThere()
     {
         var (checkpoint, on, off, source, ball, _) = Checkpoint(false);
         Assert.False(on.activeSelf);
         checkpoint.SendMessage("OnTriggerEnter", Surface("Rock"));
-        Assert.Equal((false, true, "activateSound", null), (on.activeSelf, off.activeSelf, Playing(source), ball.spawnPoint));
+        Assert.Equal((false, true, null, null), (on.activeSelf, off.activeSelf, Playing(source), ball.spawnPoint));
         checkpoint.SendMessage("OnTriggerEnter", ball.GetComponent<Collider>());
-        Assert.Equal((true, false, checkpoint.gameObject, 255f, 72f),
-            (on.activeSelf, off.activeSelf, ball.spawnPoint, checkpoint.GetComponent<Renderer>().material.color.a, checkpoint.startAngle));
+        Assert.Equal((true, false, "activateSound", checkpoint.gameObject, 255f, 72f),
+            (on.activeSelf, off.activeSelf, Playing(source), ball.spawnPoint, checkpoint.GetComponent<Renderer>().material.color.a, checkpoint.startAngle));
+        // Entering again, as on a respawn there, stays silent.
+        source.Stop();
+        checkpoint.SendMessage("OnTriggerEnter", ball.GetComponent<Collider>());
+        Assert.Null(Playing(source));
     }
 
     [Fact]
