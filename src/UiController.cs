@@ -125,7 +125,7 @@ public partial class UiController : MonoBehaviour
         Vector3 moveVector = new Vector3(x, 0, z);
 
 
-        _player.Move1(moveVector, isForwardButtonDown);
+        _player.Move(moveVector, isForwardButtonDown);
     }
 
     public void TouchRise()

@@ -16,7 +16,7 @@ public class ballController : MonoBehaviour
         rb = GetComponent<Rigidbody>();
     }
 
-    public void Move1(Vector3 moveVector, bool isForwardButtonDown)
+    public void Move(Vector3 moveVector, bool isForwardButtonDown)
     {
         // The forward button doubles the push.
         rb.AddForce(moveVector * (isForwardButtonDown ? speed * 2 : speed));
