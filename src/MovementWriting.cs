@@ -6,7 +6,7 @@ public class MovementWriting : MonoBehaviour
 {
 	private void Start()
 	{
-		data = new MovementWriting.Data();
+		data = new Data();
 		data.positions = new List<Vector3>();
 		data.rotations = new List<Vector3>();
 	}
@@ -53,7 +53,7 @@ public class MovementWriting : MonoBehaviour
 
 	private bool isWriting;
 
-	private MovementWriting.Data data;
+	private Data data;
 
 	/// <summary>
 	/// Rotations are kept as Vector3 values, not Quaternions.

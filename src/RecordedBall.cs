@@ -7,7 +7,7 @@ public class RecordedBall : MonoBehaviour
 {
 	private void Start()
 	{
-		data = JsonUtility.FromJson<RecordedBall.Data>(File.ReadAllText(Application.persistentDataPath + "/movement.json"));
+		data = JsonUtility.FromJson<Data>(File.ReadAllText(Application.persistentDataPath + "/movement.json"));
 		StartCoroutine(StartMovement());
 	}
 
@@ -37,7 +37,7 @@ public class RecordedBall : MonoBehaviour
 		}
 	}
 
-	private RecordedBall.Data data;
+	private Data data;
 
 	/// <summary>
 	/// Has the same fields as MovementWriting.Data, so both classes describe the same recording.
