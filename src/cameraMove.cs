@@ -121,17 +121,17 @@ public class cameraMove : MonoBehaviour
     }
     
     /// <summary>
-    /// Stops after about 1/speed seconds, when startAngle reaches 1; the turned angle is 45 degrees
+    /// Stops after about 1/speed seconds, when turnProgress reaches 1; the turned angle is 45 degrees
     /// only approximately, since each frame's step is added without clamping.
     /// </summary>
     public IEnumerator Rotate(float sign, float speed)
     {
-        float startAngle = 0;
+        float turnProgress = 0;
         Quaternion qTo = _camera.rotation * Quaternion.Euler(0, 45*sign, 0);
-        while(Quaternion.Angle(_camera.rotation, qTo)!=0 && startAngle < 1)
+        while(Quaternion.Angle(_camera.rotation, qTo)!=0 && turnProgress < 1)
         {
                 _camera.RotateAround(Player.position,Vector3.up,45*sign*Time.deltaTime*speed);
-                startAngle+= Time.deltaTime*speed;
+                turnProgress+= Time.deltaTime*speed;
                 yield return null;
         }
         // Clearing the flag lets Update or Rotating start the next turn.
