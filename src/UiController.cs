@@ -88,7 +88,7 @@ public partial class UiController : MonoBehaviour
     {
         ChangeButtonColor();
         SoundManager.Instance.PlayFallSound();
-        _player.rb.velocity = new Vector3(0, 0, 0);
+        _player.rb.velocity = Vector3.zero;
         _player.rb.isKinematic = true;
         inGameUI.SetActive(false);
 
